@@ -282,8 +282,8 @@ namespace nspPlatform
 
         private void PrxStrageDelete(string sPath)
         {
-            // A missing file reports eFailed. File.Delete exceptions are not caught and reach the
-            // caller.
+            // A missing file reports eFailed and a deleted one eSuccess. File.Delete exceptions are
+            // not caught and reach the caller.
             if(File.Exists(sPath) == false)
             {
                 this.m_eResult = enmResultCode.eFailed;
@@ -291,6 +291,7 @@ namespace nspPlatform
                 return;
             }
             File.Delete(sPath);
+            this.m_eResult = enmResultCode.eSuccess;
         }
 
         private nspUnsafeMemory.stcHandle PrxStrageGetLoadUnsafeBufferHandle()

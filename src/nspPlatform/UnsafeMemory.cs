@@ -143,7 +143,7 @@ namespace nspPlatform
             //Set Memory Offset.
             public bool SetOffset(int s32Offset)
             {
-                if (s32Offset < 0 || m_s32Offset + s32Offset > m_sBuffer.Size) return false;
+                if (s32Offset < 0 || s32Offset > m_sBuffer.Size) return false;
                 m_s32Offset = s32Offset;
                 return true;
             }
@@ -274,8 +274,9 @@ namespace nspPlatform
                     }
                     else
                     {
-                        byte[] aryByte = new byte[m_sBuffer.Size];
-                        Marshal.Copy(m_sBuffer.Pointer, aryByte, 0, m_sBuffer.Size);
+                        // Reads s32Length bytes from the current offset.
+                        byte[] aryByte = new byte[s32Length];
+                        Marshal.Copy(new IntPtr((long)(m_sBuffer.Pointer) + m_s32Offset), aryByte, 0, s32Length);
                         rsText = System.Text.Encoding.UTF8.GetString(aryByte);
 
                         s32ReadOffset += s32Length;
@@ -287,8 +288,13 @@ namespace nspPlatform
 
             public int ReadText(ref string rsText)
             {
-                // Uses the full buffer size with bNext false, so the stream offset does not move.
-                return ReadText(ref rsText, m_sBuffer.Size, false);
+                // Reads the whole buffer from offset 0 with bNext false, and puts the stream offset
+                // back where it was.
+                int s32Offset = m_s32Offset;
+                m_s32Offset = 0;
+                int s32ReadOffset = ReadText(ref rsText, m_sBuffer.Size, false);
+                m_s32Offset = s32Offset;
+                return s32ReadOffset;
             }
         }
 
