@@ -58,7 +58,7 @@ public static class clsProgram
         {
             // File.Create and File.Delete reach the caller with their exceptions.
             Console.Error.WriteLine(e.Message);
-            sFailed = sFailed ?? "save or load";
+            sFailed = "save or load";
         }
         clsPlatformSystem.Terminate();
 
