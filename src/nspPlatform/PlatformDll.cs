@@ -245,6 +245,7 @@ namespace nspPlatform
                     this.m_sLoadHandle = clsPlatformSystem.System.UnsafeMemory.CreateBuffer((int)objFileStream.Length);
                     if(this.m_sLoadHandle.IsInvalid())
                     {
+                        objFileStream.Close();
                         this.m_eResult = enmResultCode.eFailed;
                         Debug.LogWarning(sPath + " Unsafe Memory Do not Allocate.\n");
                         return;
