@@ -45,7 +45,7 @@ namespace nspPlatform
         /// <summary>
         /// Does nothing, so the flag is not stored and nothing can read it back.
         /// </summary>
-        private void PrxUserProfileSetRealTimeMultiPlay(bool bFlag)
+        private void PrxMatchingSetRealTimeMultiPlay(bool bFlag)
         {
         }
 
@@ -117,7 +117,7 @@ namespace nspPlatform
         {
             // This log runs on every call and is the only visible effect of setting the flag.
             UnityEngine.Debug.Log("SetRealTimeMultiPlay : " + bFlag.ToString());
-            this.PrxUserProfileSetRealTimeMultiPlay(bFlag);
+            this.PrxMatchingSetRealTimeMultiPlay(bFlag);
         }
     }
 }

@@ -463,7 +463,7 @@ namespace nspPlatform
         /// Must run before CreateBuffer, GetBuffer or DeleteBuffer. The table is null before this
         /// and after Terminate, and those calls then throw.
         /// </summary>
-        private void PrxUnsafeMemoryInitilize()
+        private void PrxUnsafeMemoryInitialize()
         {
             t_u32UniqUnsafeBufferHandle = 0;
             t_dicUnsafeBuffer = new Dictionary<uint, nspUnsafeMemory.stcBuffer>();
@@ -486,7 +486,7 @@ namespace nspPlatform
         {
         }
 
-        private bool PrxUnsafeMoemryIsBusy()
+        private bool PrxUnsafeMemoryIsBusy()
         {
             return false;
         }
@@ -560,7 +560,7 @@ namespace nspPlatform
         /// <returns><c>true</c>, if busy was ised, <c>false</c> otherwise.</returns>
         public bool IsBusy()
         {
-            return PrxUnsafeMoemryIsBusy();
+            return PrxUnsafeMemoryIsBusy();
         }
         /// <summary>
         /// 処理が失敗しているかどうか.
@@ -594,7 +594,7 @@ namespace nspPlatform
         /// </summary>
         public void Initialize()
         {
-            this.PrxUnsafeMemoryInitilize();
+            this.PrxUnsafeMemoryInitialize();
         }
 
         /// <summary>
@@ -635,12 +635,12 @@ namespace nspPlatform
         {
             cStream = null;
             // The default stcBuffer has a null array and is replaced only when the ID is found.
-            nspUnsafeMemory.stcBuffer sUnsage = new nspUnsafeMemory.stcBuffer();
-            if(PrxUnsafeMemoryGetBuffer(sHandle, ref sUnsage))
+            nspUnsafeMemory.stcBuffer sBuffer = new nspUnsafeMemory.stcBuffer();
+            if(PrxUnsafeMemoryGetBuffer(sHandle, ref sBuffer))
             {
                 // Each call builds a new stream starting at offset 0, so offsets are never shared
                 // between callers.
-                cStream = new nspUnsafeMemory.clsStream(sUnsage);
+                cStream = new nspUnsafeMemory.clsStream(sBuffer);
             }
         }
 

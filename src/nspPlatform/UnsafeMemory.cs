@@ -61,10 +61,10 @@ namespace nspPlatform
             /// Wraps an outside pointer with no managed array and no pin, so ByteArray is null and
             /// only Pointer and Size are usable.
             /// </summary>
-            public stcBuffer(IntPtr pPointre, int s32Size)
+            public stcBuffer(IntPtr pPointer, int s32Size)
             {
                 s32BufferSize = s32Size;
-                pBuffer = pPointre;
+                pBuffer = pPointer;
                 byBuffer = null;
                 hGC = new GCHandle();
             }

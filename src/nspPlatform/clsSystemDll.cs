@@ -25,7 +25,7 @@ namespace nspPlatform
         {
         }
 
-        private void PrxSystemInitilize()
+        private void PrxSystemInitialize()
         {
         }
 
@@ -121,7 +121,7 @@ namespace nspPlatform
         /// </summary>
         public void Initialize()
         {
-            this.PrxSystemInitilize();
+            this.PrxSystemInitialize();
 
             // UnsafeMemory starts before Strage because Strage's save and load buffers live in its
             // static table.
